@@ -40,7 +40,8 @@ namespace torneTec.EIF.Importer.A2L.Tests {
 
     [Fact]
     public void ImportsMeasurementsAndCharacteristics() {
-      string text = "/begin MEASUREMENT Speed \"speed\" UWORD CM 0 0 0 100\n"
+      string text = "/begin MEASUREMENT NoAddr \"virtual\" UWORD CM 0 0 0 100 /begin ANNOTATION /end ANNOTATION /end MEASUREMENT\n"
+        + "/begin MEASUREMENT Speed \"speed\" UWORD CM 0 0 0 100\n"
         + "  /begin ANNOTATION ECU_ADDRESS 0xBAD1 /end ANNOTATION\n"
         + "  ECU_ADDRESS 0x1000\n/end MEASUREMENT\n"
         + "/begin MEASUREMENT Temp \"temp\" SBYTE CM 0 0 0 100 /* ECU_ADDRESS 0xBAD2 */ ECU_ADDRESS 0x1002 /end MEASUREMENT\n"

@@ -21,11 +21,11 @@ namespace torneTec.EIF.Importer.A2L {
     public const string QuotedString = "\"[^\"\\\\]*(?:\\\\.[^\"\\\\]*)*\"";
     public const string QuotedStringValue = @"(" + QuotedString + ")" + Delimiter;
     public const string Value = @"(" + QuotedString + @"|[^ \t\r\n;]+)" + Delimiter;
-    private const string MeasurementRegex = Begin + @"MEASUREMENT" + Delimiter + Value + @".*?ECU_ADDRESS" + Delimiter + HexValue + @".*?" + End + @"MEASUREMENT";
+    private const string MeasurementRegex = Begin + @"MEASUREMENT" + Delimiter + Value + @"(?:(?!" + End + @"MEASUREMENT).)*?ECU_ADDRESS" + Delimiter + HexValue + @".*?" + End + @"MEASUREMENT";
 
     private const string CharacteristicRegex = Begin + @"CHARACTERISTIC" + Delimiter + Value + @"(" + QuotedString + ")" + Delimiter + Value + HexValue + @".*?" + End + @"CHARACTERISTIC";
 
-    private const string AnnotationRegexString = Begin + @"ANNOTATION" + Delimiter + @".*?" + Delimiter + End + @"ANNOTATION";
+    private const string AnnotationRegexString = Begin + @"ANNOTATION" + Delimiter + @"(?:.*?" + Delimiter + @")??" + End + @"ANNOTATION";
 
     private IFMessagesProgress iMessageProgress;
     private IFMessages iMessage;
