@@ -14,16 +14,16 @@ namespace torneTec.EIF.Importer.A2L {
   public class Importer : torneTec.EIF.Importer.Base.Importer {
     public const string WhitespaceChars = @" \t\r\n";
     public const string CStyleComment = @"/\*(?>(?:(?>[^*]+)|\*(?!/))*)\*/";
-    public const string Delimiter = @"[ \t\r\n]+(?:/\*.*?\*/)*[ \t\r\n]*";
-    public const string Begin = @"/begin[ \t\r\n]+(?:/\*.*?\*/)*[ \t\r\n]*";
-    public const string End = @"/end[ \t\r\n]+(?:/\*.*?\*/)*[ \t\r\n]*";
+    public const string Delimiter = @"[" + WhitespaceChars + @"]+(?:/\*.*?\*/)*[" + WhitespaceChars + "]*";
+    public const string Begin = @"/begin" + Delimiter;
+    public const string End = @"/end" + Delimiter;
     public const string HexValue = @"(0[xX][0-9a-fA-F]*)" + Delimiter;
     public const string QuotedString = "\"[^\"\\\\]*(?:\\\\.[^\"\\\\]*)*\"";
     public const string QuotedStringValue = @"(" + QuotedString + ")" + Delimiter;
-    public const string Value = @"(" + QuotedString + @"|[^ \t\r\n;]+)" + Delimiter;
+    public const string Value = @"(" + QuotedString + @"|[^" + WhitespaceChars + ";]+)" + Delimiter;
     private const string MeasurementRegex = Begin + @"MEASUREMENT" + Delimiter + Value + @"(?:(?!" + End + @"MEASUREMENT).)*?ECU_ADDRESS" + Delimiter + HexValue + @".*?" + End + @"MEASUREMENT";
 
-    private const string CharacteristicRegex = Begin + @"CHARACTERISTIC" + Delimiter + Value + @"(" + QuotedString + ")" + Delimiter + Value + HexValue + @".*?" + End + @"CHARACTERISTIC";
+    private const string CharacteristicRegex = Begin + @"CHARACTERISTIC" + Delimiter + Value + QuotedStringValue + Value + HexValue + @".*?" + End + @"CHARACTERISTIC";
 
     private const string AnnotationRegexString = Begin + @"ANNOTATION" + Delimiter + @"(?:.*?" + Delimiter + @")??" + End + @"ANNOTATION";
 
